@@ -70,6 +70,7 @@ public class GameManager : MonoBehaviour {
 
 		//Start() : 보드 생성
 		boardManager.SetupBoard(SceneMaterialManager.instance.selectedLevel, GetMapSize(goalDices, false));
+		boardManager.CreateHints();
 
 		createGoalSprite();
 	}
