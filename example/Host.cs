@@ -66,8 +66,6 @@ public static class Host
 			case "wait/1":
 				for (int i = 0; i < Math.Round(n[0] / Engine.step); i++) Engine.Frame();
 				break;
-			case "quit/0":
-				return null;
 			default:
 				return "error: unknown command: " + line.Trim();
 		}

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: sprites, renderers, the animator, text meshes and sound. Nothing is drawn or
 // heard: the values are kept for the host to print, and each sound that starts writes a line.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -29,33 +28,15 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>No animation is played.</summary>
 	public class Animator : Component
 	{
-		Dictionary<string, int> integers = new Dictionary<string, int>();
-
-		/// <summary>The last trigger set.</summary>
-		public string trigger;
-
 		public void SetInteger(string name, int value)
 		{
-			integers[name] = value;
-		}
-
-		public int GetInteger(string name)
-		{
-			return integers.TryGetValue(name, out int value) ? value : 0;
 		}
 
 		public void SetTrigger(string name)
 		{
-			trigger = name;
-		}
-
-		internal override Component CopyTo(GameObject copy)
-		{
-			Animator k = (Animator)base.CopyTo(copy);
-			k.integers = new Dictionary<string, int>(integers);
-			return k;
 		}
 	}
 
