@@ -57,6 +57,7 @@ public static class Host
 				Button button = GameObject.Find(words[1])?.GetComponent<Button>();
 				if (button == null) return "error: no visible button is named " + words[1];
 				((IPointerClickHandler)button).OnPointerClick();
+				Engine.Frame();
 				break;
 			case "back/0":
 				Input.SetKey(KeyCode.Escape, true);

@@ -224,7 +224,7 @@ public class JobTests
 	{
 		Play.Level(1);
 		Play.Do("click MenuButton");
-		Assert.StartsWith("== MenuScene ==", Play.Screen);
+		Assert.StartsWith("== MenuScene ==\nLevelLabel: 1\n", Play.Screen);
 		Play.Do("tap StartObject", "wait 1", "back");
 		Assert.StartsWith("== MenuScene ==", Play.Screen);
 	}
