@@ -229,10 +229,11 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Rebuilds the board from stored stage data; the undo stack is not cleared here.
+	/// Rebuilds the board from stored stage data and clears the undo stack.
 	/// </summary>
 	public void Retry() {
 		managerWorking = true;
+		historyStack.Clear();
 		currentDices = new List<GameObject>();
 		currentGroundTiles = new List<GameObject>();
 		currentObjects = new List<GameObject>();

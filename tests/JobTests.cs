@@ -196,6 +196,8 @@ public class JobTests
 		string start = Play.Screen;
 		Play.Do("drag 0 1 0 0", "click RetryButton", "wait 1");
 		Assert.Equal(start, Play.Screen);
+		Play.Do("click UndoButton");
+		Assert.Equal(start, Play.Screen);
 	}
 
 	[Fact]
