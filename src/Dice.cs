@@ -79,7 +79,7 @@ public class Dice : MonoBehaviour {
 		if(transform.tag == "Dice" && other.tag == "Dice") {
 			// A failed check leaves the stack untouched, so only merges that happen get a history
 			// entry.
-			if(otherDice.GetNumber() == number && CanMove(other)) {
+			if(otherDice.GetNumber() == number && number != 6 && CanMove(other)) {
 				DiceHistory newHistory = new DiceHistory();
 				newHistory.currDiceNumber = number;
 				newHistory.currDicePos = currentPosition;
@@ -161,8 +161,7 @@ public class Dice : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Tints blue while hovering over a valid target and red otherwise; it mirrors Merge's rules
-	/// except that a plain pair of 6s shows red here.
+	/// Tints blue while hovering over a valid target and red otherwise; it mirrors Merge's rules.
 	/// </summary>
 	public void Interact(Transform other) {
 		if(other.tag != "Dice" && other.tag != "ArithDice") {

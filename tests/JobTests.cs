@@ -131,6 +131,10 @@ public class JobTests
 		Play.Do("drag 2 0 1 1");
 		Assert.Equal(1, Play.At(2, 0).number);
 		Assert.Equal(3, Play.Dice.Length);
+		Play.At(1, 0).Initiate(6);
+		Play.At(2, 0).Initiate(6);
+		Play.Do("drag 2 0 1 0");
+		Assert.Equal((6, 6), (Play.At(1, 0).number, Play.At(2, 0).number));
 	}
 
 	[Fact]
