@@ -395,8 +395,8 @@ public class BoardManager : MonoBehaviour
 
             // The board is regenerated when an aisle is not flanked by dice on both sides, or a
             // portal lacks a die on one side with a die next to the other, or not all required
-            // arithmetic dice were placed.
-            if (!CheckValidDiceTile(aisleList, portalList) || arithDiceNum > 0)
+            // arithmetic dice were placed while the stage's rate allows any.
+            if (!CheckValidDiceTile(aisleList, portalList) || (arithDiceNum > 0 && arithDiceRates > 0))
             { //오류있으면 다시
                 again = false;
             }
