@@ -22,10 +22,10 @@ public class UnityAdsManager {
 	}
 
 	public void ShowRewardedAd() {
-		// Blocks game input for the duration of the ad.
-		GameManager.instance.managerWorking = true;
 		if (Advertisement.IsReady(PLACEMENT_ID))
 		{
+			// Blocks game input for the duration of the ad.
+			GameManager.instance.managerWorking = true;
 			var options = new ShowOptions { resultCallback = HandleShowResult };
 			Advertisement.Show(PLACEMENT_ID, options);
 		}
