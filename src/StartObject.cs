@@ -27,7 +27,7 @@ public class StartObject : MonoBehaviour
                 RaycastHit2D hit = touches[0]; // 해당 위치의 히트정보
                 if (Input.GetTouch(0).phase == TouchPhase.Began) // 처음 터치 시점
                 {
-					touched = true;
+					touched = hit.collider == boxCollider;
                 }
                 else if (Input.GetTouch(0).phase == TouchPhase.Ended) // 터치 끝낸 시점
                 {
