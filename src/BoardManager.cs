@@ -82,18 +82,18 @@ public class BoardManager : MonoBehaviour
 
     public void Setupfloor(int level)
     {
-        GameObject DiceHolder = GameObject.Find("Floor");
-        if (DiceHolder == null)
+        GameObject floorHolder = GameObject.Find("Floor");
+        if (floorHolder == null)
         {
-            DiceHolder = new GameObject();
-            DiceHolder.name = "Floor";
+            floorHolder = new GameObject();
+            floorHolder.name = "Floor";
         }
         for (int x = 0; x < boardMaxWidth; x++)
         {
             for (int y = 0; y < boardMaxHeight; y++)
             {
                 GameObject tile = Instantiate(floorTilePrefab, new Vector3(x, y), Quaternion.identity);
-                tile.transform.parent = DiceHolder.transform;
+                tile.transform.parent = floorHolder.transform;
                 GameManager.instance.currentFloorTiles.Add(tile);
             }
         }
@@ -338,21 +338,21 @@ public class BoardManager : MonoBehaviour
             List<Tile> aisleList = new List<Tile>();
             for (int i = 0; i < stageInfo.aisle; i++)
             {
-                Tile tempPos = GetRandomTile(objectPositions);
+                Tile aisleTile = GetRandomTile(objectPositions);
 
-                tempPos.type = UnityEngine.Random.Range(0, 2) == 0 ? Tile.Type.AisleHorz : Tile.Type.AisleVert;
+                aisleTile.type = UnityEngine.Random.Range(0, 2) == 0 ? Tile.Type.AisleHorz : Tile.Type.AisleVert;
                 // An aisle can never sit on a portal or next to a parallel aisle. Rejected cells
                 // are returned to the pool before another is drawn.
-                while (groundTiles[tempPos.x, tempPos.y].type == Tile.Type.Portal
-                    || !CheckValidAisleTile(tempPos))
+                while (groundTiles[aisleTile.x, aisleTile.y].type == Tile.Type.Portal
+                    || !CheckValidAisleTile(aisleTile))
                 { //안되면 타일 위치바꿈.
-                    tempPos.type = Tile.Type.None;
-                    objectPositions.Add(tempPos);
-                    tempPos = GetRandomTile(objectPositions);
-                    tempPos.type = UnityEngine.Random.Range(0, 2) == 0 ? Tile.Type.AisleHorz : Tile.Type.AisleVert;
+                    aisleTile.type = Tile.Type.None;
+                    objectPositions.Add(aisleTile);
+                    aisleTile = GetRandomTile(objectPositions);
+                    aisleTile.type = UnityEngine.Random.Range(0, 2) == 0 ? Tile.Type.AisleHorz : Tile.Type.AisleVert;
                 }
 
-                aisleList.Add(tempPos);
+                aisleList.Add(aisleTile);
             }
 
             for (int i = 0; i < GameManager.instance.goalDices.Count; i++)
@@ -408,11 +408,11 @@ public class BoardManager : MonoBehaviour
 
     public void InstantiateGround()
     {
-        GameObject DiceHolder = GameObject.Find("Ground");
-        if (DiceHolder != null) Destroy(DiceHolder);
+        GameObject groundHolder = GameObject.Find("Ground");
+        if (groundHolder != null) Destroy(groundHolder);
 
-        DiceHolder = new GameObject();
-        DiceHolder.name = "Ground";
+        groundHolder = new GameObject();
+        groundHolder.name = "Ground";
 
         for (int x = 0; x < boardMaxWidth; x++)
         {
@@ -433,7 +433,7 @@ public class BoardManager : MonoBehaviour
                 }
 
                 if (toInstantiate != null)
-                    toInstantiate.transform.parent = DiceHolder.transform;
+                    toInstantiate.transform.parent = groundHolder.transform;
             }
         }
     }
@@ -441,16 +441,16 @@ public class BoardManager : MonoBehaviour
     public void InstantiateObjects()
     {
         //Instantiate FixedObjects
-        GameObject DiceHolder = GameObject.Find("FixedObject");
-        if (DiceHolder != null)
-            Destroy(DiceHolder);
+        GameObject fixedObjectHolder = GameObject.Find("FixedObject");
+        if (fixedObjectHolder != null)
+            Destroy(fixedObjectHolder);
 
-        DiceHolder = new GameObject();
-        DiceHolder.name = "FixedObject";
+        fixedObjectHolder = new GameObject();
+        fixedObjectHolder.name = "FixedObject";
 
         //destroy existing board
-        GameObject destoryThis = GameObject.Find("Board");
-        if (destoryThis != null) Destroy(destoryThis);
+        GameObject oldBoard = GameObject.Find("Board");
+        if (oldBoard != null) Destroy(oldBoard);
 
         GameObject BoardHolder = new GameObject();
         BoardHolder.name = "Board";
@@ -478,13 +478,13 @@ public class BoardManager : MonoBehaviour
                 else if (objectTiles[x, y].type == Tile.Type.AisleHorz)
                 {
                     toInstantiate = Instantiate(aisleHorzPrefab, new Vector3(x, y), Quaternion.identity);
-                    toInstantiate.transform.parent = DiceHolder.transform;
+                    toInstantiate.transform.parent = fixedObjectHolder.transform;
                     GameManager.instance.currentObjects.Add(toInstantiate);
                 }
                 else if (objectTiles[x, y].type == Tile.Type.AisleVert)
                 {
                     toInstantiate = Instantiate(aisleVertPrefab, new Vector3(x, y), Quaternion.identity);
-                    toInstantiate.transform.parent = DiceHolder.transform;
+                    toInstantiate.transform.parent = fixedObjectHolder.transform;
                     GameManager.instance.currentObjects.Add(toInstantiate);
                 }
             }
@@ -503,10 +503,10 @@ public class BoardManager : MonoBehaviour
             , new Vector3(x, y), Quaternion.identity);
         }
         toInstantiate.GetComponent<Dice>().Initiate(dicenumber);
-        GameObject destoryThis = GameObject.Find("Board");
+        GameObject board = GameObject.Find("Board");
         // The new dice is parented under the "Board" object created by InstantiateObjects, which
         // has to exist already.
-        toInstantiate.transform.parent = destoryThis.transform;
+        toInstantiate.transform.parent = board.transform;
         GameManager.instance.currentDices.Add(toInstantiate); //for level clear
     }
 
@@ -562,12 +562,11 @@ public class BoardManager : MonoBehaviour
         while (randDirection.Count > 0)
         {
             int index = UnityEngine.Random.Range(0, randDirection.Count);
-            Vector2 warpDir = randDirection[index];
-            Vector2 randomDirection = randDirection[index];
+            Vector2 direction = randDirection[index];
             randDirection.RemoveAt(index);
 
             Vector2 nextBlockPos = new Vector2(objectTile.x, objectTile.y);
-            nextBlockPos += randomDirection;
+            nextBlockPos += direction;
 
             // A target off the board is skipped. Running out of all four directions this way makes
             // the split fail.
@@ -584,16 +583,16 @@ public class BoardManager : MonoBehaviour
             //통로에 부딪힐 시 바로 이전 방향과 이어진 통로면 2칸이동, 이전 방향 아니면 1칸이동
             if (objectTiles[(int)nextBlockPos.x, (int)nextBlockPos.y].type == Tile.Type.AisleHorz)
             {
-                if (warpDir == Vector2.left || warpDir == Vector2.right)
+                if (direction == Vector2.left || direction == Vector2.right)
                 {
-                    nextBlockPos += warpDir;
+                    nextBlockPos += direction;
                 }
             }
             else if (objectTiles[(int)nextBlockPos.x, (int)nextBlockPos.y].type == Tile.Type.AisleVert)
             {
-                if (warpDir == Vector2.up || warpDir == Vector2.down)
+                if (direction == Vector2.up || direction == Vector2.down)
                 {
-                    nextBlockPos += warpDir;
+                    nextBlockPos += direction;
                 }
             }
 
@@ -602,7 +601,7 @@ public class BoardManager : MonoBehaviour
                 && nextBlockPos.y >= 0 && nextBlockPos.y < boardMaxHeight
                 && objectTiles[(int)nextBlockPos.x, (int)nextBlockPos.y].type == Tile.Type.None)
             {
-                int whatToDo = 0;
+                int failedHalves = 0;
                 objectTiles[(int)nextBlockPos.x, (int)nextBlockPos.y].type = Tile.Type.Dice;
                 // The number is set here so the cell counts as occupied. It is overwritten later
                 // by the arithmetic branch or by the recursive split.
@@ -614,8 +613,8 @@ public class BoardManager : MonoBehaviour
                 // an arithmetic die can be rolled. Each one placed uses up the budget.
                 if (arithDiceNum > 0 && arithDiceRates > 0)
                 {
-                    float isArith = UnityEngine.Random.Range(0f, 100f);
-                    if (isArith <= arithDiceRates)
+                    float roll = UnityEngine.Random.Range(0f, 100f);
+                    if (roll <= arithDiceRates)
                     {
                         arithDiceNum--;
                         isArithDice = true;
@@ -644,7 +643,7 @@ public class BoardManager : MonoBehaviour
 
                     if (!DivideDice(objectTile, num - leftNum, rootNum, true, tilePositions))
                     {
-                        whatToDo++;
+                        failedHalves++;
                     }
                 }
                 else //branch for normal dices
@@ -657,15 +656,15 @@ public class BoardManager : MonoBehaviour
                     // A normal split makes both halves one smaller. For num 3 the parent and the
                     // new die each continue at 2, and both recursive calls must succeed.
                     if (!DivideDice(objectTile, num - 1, rootNum, true, tilePositions))
-                        whatToDo++;
+                        failedHalves++;
                     if (!DivideDice(objectTiles[(int)nextBlockPos.x, (int)nextBlockPos.y], num - 1, rootNum, true, tilePositions))
-                        whatToDo++;
+                        failedHalves++;
                 }
 
                 // The direction is given up only when both halves fail to expand. A single failure
                 // still counts as success, and the tiles placed in this attempt are not rolled
                 // back.
-                if (whatToDo == 2) //quit iteration if both target couldn't be expanded
+                if (failedHalves == 2) //quit iteration if both target couldn't be expanded
                 {
                     if (randDirection.Count == 0) //if this is last direction trial
                     {
