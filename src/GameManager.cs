@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour {
 		adjustCameraPosition(mapSize);
 
 		//Start() : 보드 생성
-		boardManager.SetupBoard(SceneMaterialManager.instance.selectedLevel, GetMapSize(goalDices, false));
+		boardManager.SetupBoard(SceneMaterialManager.instance.selectedLevel, mapSize);
 		boardManager.CreateHints();
 
 		createGoalSprite();
@@ -78,8 +78,7 @@ public class GameManager : MonoBehaviour {
 	public void adjustCameraPosition(int mapSize) {
 		// Centres the camera on a mapSize square grid in the bottom-left corner of the 8x8 area,
 		// e.g. mapSize 4 gives (1.5, 1.5).
-		Vector3 tempVec = new Vector3((MAP_COLUMN - 1)/2f - (MAP_COLUMN - mapSize)/2f, (MAP_ROW - 1)/2f - (MAP_ROW - mapSize)/2f, -10);
-		mainCamera.transform.position = tempVec;
+		mainCamera.transform.position = new Vector3((MAP_COLUMN - 1)/2f - (MAP_COLUMN - mapSize)/2f, (MAP_ROW - 1)/2f - (MAP_ROW - mapSize)/2f, -10);
 	}
 
 	/// <summary>
@@ -87,12 +86,12 @@ public class GameManager : MonoBehaviour {
 	/// that total; capped at 8.
 	/// </summary>
 	int GetMapSize(List<int> goalDices, bool suffOption) {
-		int factRequire = 0;
+		int onesRequired = 0;
 		for(int i = 0 ; i < goalDices.Count; ++ i) {
-			factRequire += (int)Mathf.Pow(2, goalDices[i] - 1);
+			onesRequired += (int)Mathf.Pow(2, goalDices[i] - 1);
 		}
 		int mapSize = 3;
-		while(Mathf.Pow(mapSize, 2) + 1 < factRequire) {
+		while(Mathf.Pow(mapSize, 2) + 1 < onesRequired) {
 			++ mapSize;
 		}
 		return (mapSize > 8) ? 8 : mapSize;
@@ -134,67 +133,66 @@ public class GameManager : MonoBehaviour {
 			newStage.dices = new int[diceNumber];
 		}
 
-		int high = 0;
-		int low = 0;
+		int minSum = 0;
+		int maxSum = 0;
 		// Half the gap between the minimum goal total of 4 per dice and the maximum of 6 per dice,
 		// e.g. 3 dice gives 3.
 		int haveToSpread = (6 * diceNumber - (3 * diceNumber + diceNumber)) / 2;
 		if(!superhard) {
 			if(subLevel < 5 || hard) {
-				high = 3 * diceNumber + diceNumber;
-				low = 3 * diceNumber + diceNumber + haveToSpread - 1;
+				minSum = 3 * diceNumber + diceNumber;
+				maxSum = 3 * diceNumber + diceNumber + haveToSpread - 1;
 			} else {
-				high = 3 * diceNumber + diceNumber + haveToSpread;
-				low = 6 * diceNumber - 1;
+				minSum = 3 * diceNumber + diceNumber + haveToSpread;
+				maxSum = 6 * diceNumber - 1;
 			}
 		} else {
-			high = 3 * diceNumber + diceNumber + haveToSpread;
-			low = 6 * diceNumber - 1;
+			minSum = 3 * diceNumber + diceNumber + haveToSpread;
+			maxSum = 6 * diceNumber - 1;
 		}
 
-		// Target sum of all goal faces, chosen in [high, low]; despite the names, high is the
-		// lower bound.
-		int r = Random.Range(high, low + 1);
+		// Target sum of all goal faces, chosen in [minSum, maxSum].
+		int targetSum = Random.Range(minSum, maxSum + 1);
 		if(stage == 3) {
-		} else if(r == 6 * diceNumber) {
+		} else if(targetSum == 6 * diceNumber) {
 			for(int i = 0 ; i < diceNumber ; ++ i) {
 				newStage.dices[i] = 6;
 			}
 		} else {
-			int outLoop = 0;
-			int remainer = r;
-			// Splits r into faces 3..6; if the last remainder exceeds 6 the whole split restarts
-			// from r.
-			while(outLoop < diceNumber) {
-				if(outLoop == diceNumber - 1) {
-					if(remainer <= 6) {
-						newStage.dices[outLoop] = remainer;
+			int diceIndex = 0;
+			int remainder = targetSum;
+			// Splits targetSum into faces 3..6; if the last remainder exceeds 6 the whole split
+			// restarts from targetSum.
+			while(diceIndex < diceNumber) {
+				if(diceIndex == diceNumber - 1) {
+					if(remainder <= 6) {
+						newStage.dices[diceIndex] = remainder;
 						break;
 					} else {
-						outLoop = 0;
-						remainer = r;
+						diceIndex = 0;
+						remainder = targetSum;
 						continue;
 					}
 				}
 
-				int tempValue;
+				int face;
 				while(true) {
-					tempValue = Random.Range(3, 7);
-					if((remainer - tempValue) < 3) {
+					face = Random.Range(3, 7);
+					if((remainder - face) < 3) {
 						continue;
 					}
 					// Rejects a face that would force the remaining dice to average outside 3..6.
-					if(((float)remainer - tempValue)/(diceNumber - (float)(outLoop + 1)) > 6) {
+					if(((float)remainder - face)/(diceNumber - (float)(diceIndex + 1)) > 6) {
 						continue;	
-					} else if(((float)remainer - tempValue)/(diceNumber - (float)(outLoop + 1)) < 3) {
+					} else if(((float)remainder - face)/(diceNumber - (float)(diceIndex + 1)) < 3) {
 						continue;
 					}
 
 					break;
 				}
-				newStage.dices[outLoop] = tempValue;
-				remainer -= tempValue;
-				++ outLoop;
+				newStage.dices[diceIndex] = face;
+				remainder -= face;
+				++ diceIndex;
 			}
 		}
 
@@ -247,7 +245,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void createGoalSprite() {
-		goalPan = Instantiate(showGoalsPrefab, new Vector3(0,0), Quaternion.identity) as GameObject;
+		goalPan = Instantiate(showGoalsPrefab, new Vector3(0,0), Quaternion.identity);
 		goalPan.name = "ShowGoals";
 		
 		GameObject bottomPan = GameObject.Find("BottomBar");
@@ -256,7 +254,6 @@ public class GameManager : MonoBehaviour {
 			goalPan.transform.SetParent(bottomPan.transform);
 			goalPan.transform.localPosition = new Vector3(1f, 6.25f, 10f);
 			goalPan.GetComponent<ShowGoals>().initiate(goalDices);
-		} else {
 		}
 	}
 
@@ -393,8 +390,6 @@ public class GameManager : MonoBehaviour {
 				return true;
 			} else if(lastHistory.type == DiceHistory.HistoryType.Move) {
 				GameObject lastdice = FindDiceInitObjectAt(lastHistory.otherDicePos.x, lastHistory.otherDicePos.y);
-				if(lastdice == null) {
-				}
 				EraseDice(lastdice);
 				boardManager.InstantiateDice(
 					lastHistory.currDicePos.x,
