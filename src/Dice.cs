@@ -36,9 +36,9 @@ public class Dice : MonoBehaviour {
 	
 	void Update () {
 		if(created) {
-			Vector3 re = transform.localScale;
+			Vector3 scale = transform.localScale;
 			// Grows 0.05 per frame, so a new dice reaches full size after 20 frames.
-			transform.localScale = new Vector3(re.x + 0.05f, re.y + 0.05f, re.z + 0.05f);
+			transform.localScale = new Vector3(scale.x + 0.05f, scale.y + 0.05f, scale.z + 0.05f);
 			if(transform.localScale.x >= 1) {
 				created = false;
 				transform.localScale = new Vector3(1f, 1f, 1f);
@@ -222,21 +222,21 @@ public class Dice : MonoBehaviour {
 			// diagonals (about 1.41) never match here.
 			if(distance == 2.0f) {
 				//check center object is aisle?
-				Vector3 a = ((otherPosition - currentPosition) / 2);
-				Vector3 b = currentPosition + a;
+				Vector3 halfStep = (otherPosition - currentPosition) / 2;
+				Vector3 center = currentPosition + halfStep;
 
 				// The midpoint cell between the two dice, e.g. (2,3) and (2,5) gives (2,4).
-				BoardManager.Tile centerObject = GameManager.instance.boardManager.GetObjectTileXY((int)b.x, (int)b.y);
+				BoardManager.Tile centerObject = GameManager.instance.boardManager.GetObjectTileXY((int)center.x, (int)center.y);
 
 				if(centerObject == null) {
 					return false;
 				}
-				if(a == Vector3.up || a == Vector3.down) {
+				if(halfStep == Vector3.up || halfStep == Vector3.down) {
 					if(centerObject.type == BoardManager.Tile.Type.AisleVert) {
 						return true;
 					}
 				}
-				if(a == Vector3.left || a == Vector3.right) {
+				if(halfStep == Vector3.left || halfStep == Vector3.right) {
 					if(centerObject.type == BoardManager.Tile.Type.AisleHorz) {
 						return true;
 					}
