@@ -30,8 +30,7 @@ public class InputManager : MonoBehaviour {
 	}
     Vector2 CurrentTouchPosition {
         get {
-			Vector2 inputPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			return inputPos;
+			return Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }
     }
 
@@ -67,8 +66,8 @@ public class InputManager : MonoBehaviour {
 	/// Returns a numpad-style direction, 6 right, 4 left, 8 up, 2 down; moves under 0.3 on the
 	/// dominant axis give 0.
 	/// </summary>
-	int GetDiceForm(Vector3 origin, Vector3 nowon) {
-		Vector2 diff = nowon - origin;
+	int GetDiceForm(Vector3 origin, Vector3 current) {
+		Vector2 diff = current - origin;
 		if(Mathf.Abs(diff.x) >= Mathf.Abs(diff.y)) {
 			if(diff.x >= 0.3f) {
 				return 6;
@@ -150,9 +149,6 @@ public class InputManager : MonoBehaviour {
 
 								// The dice only goes through when the far portal is empty.
 								if(otherSideObj == null) {
-									if(draggedObject == null)
-									{		
-									}
 									merged = true;
 									Dice d = draggedObject.GetComponent<Dice>();
 									d.CreateTransportHistory(d.currentPosition.x, d.currentPosition.y, infoOtherSide.x, infoOtherSide.y);
@@ -161,7 +157,6 @@ public class InputManager : MonoBehaviour {
 									//otherside가 막혀있는 상황이지만 사용자의 편의를 위해 컷
 								}
 							}
-						} else {
 						}
 					}
 				}
