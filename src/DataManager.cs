@@ -78,7 +78,7 @@ public class DataManager {
 
     public static void SavePreference() {
         string prefString = Serializer.ObjectToStringSerialize(preference);
-        PlayerPrefs.SetString(KEY_PLAYER_PREF, (prefString));
+        PlayerPrefs.SetString(KEY_PLAYER_PREF, prefString);
     }
 
     public static void LoadStageData() {

@@ -84,13 +84,13 @@ public class Serializer // 객체 직렬화/역직렬화
 		}
 	}
 
-	public static T Deserialize<T>(string xmlText)
+	public static T Deserialize<T>(string base64Text)
 	{
 		// A null or empty string returns default(T) instead of throwing. Text that is not valid
 		// Base64 throws FormatException.
-		if (xmlText != null && xmlText != string.Empty)
+		if (base64Text != null && base64Text != string.Empty)
 		{
-			byte[] bytes = Convert.FromBase64String(xmlText);
+			byte[] bytes = Convert.FromBase64String(base64Text);
 			using (MemoryStream stream = new MemoryStream(bytes))
 			{
 				BinaryFormatter formatter = new BinaryFormatter();

@@ -55,7 +55,7 @@ public class ShowGoals : MonoBehaviour // GoalDice 클래스 관리자
 	public bool CheckStageClear() // 스테이지 클리어 판단
 	{
 		List<int> goalDices = GameManager.instance.goalDices; // goalDices List를 통해 찾아간 goalDices 에서 숫자들을 가져옴.
-		if(goalDices == null || (goalDices != null && goalDices.Count == 0)){ // 빈 goalDices (숫자) 는 레벨클리어 판단이 필요없음.
+		if(goalDices == null || goalDices.Count == 0){ // 빈 goalDices (숫자) 는 레벨클리어 판단이 필요없음.
             return false;
         }
 		

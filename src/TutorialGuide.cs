@@ -7,7 +7,7 @@ public class TutorialGuide : MonoBehaviour // 튜토리얼용 장면 몇개만 �
 {
     GameObject son;
     GameObject txt;
-    bool pflag;
+    bool growing;
 
     void Start()
     {
@@ -24,15 +24,15 @@ public class TutorialGuide : MonoBehaviour // 튜토리얼용 장면 몇개만 �
         if(PreferenceManager.instance.IsNewbie()){
                 // Scale moves 0.025 each frame between 0.8 and 1.2, about 16 frames per direction.
                 // The speed depends on frame rate.
-                if(pflag){
+                if(growing){
                     son.transform.localScale += new Vector3(0.025f, 0.025f, 0.025f);
                     txt.transform.localScale += new Vector3(0.025f, 0.025f, 0.025f);
-                    if(son.transform.localScale.x >= 1.2f) pflag = false;
+                    if(son.transform.localScale.x >= 1.2f) growing = false;
                 }
                 else{
                     son.transform.localScale -= new Vector3(0.025f, 0.025f, 0.025f);
                     txt.transform.localScale -= new Vector3(0.025f, 0.025f, 0.025f);
-                    if(son.transform.localScale.x <= 0.8f) pflag = true;
+                    if(son.transform.localScale.x <= 0.8f) growing = true;
                 }
         }
     }
